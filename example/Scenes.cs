@@ -27,6 +27,7 @@ public static class Scenes {
 		GameObject camera = Make("Main Camera", new Vector3(0, 5, -10));
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		camera.AddComponent<ImageEffects>();
 		CameraController cameraController = camera.AddComponent<CameraController>();
 		Room room = new Room();
 		room.m_positions = new[] { new Vector3(3, 2, 0), new Vector3(3, 2, 30), new Vector3(3, 2, 60) };

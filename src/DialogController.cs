@@ -71,10 +71,10 @@ public class DialogController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Auto-advance for dialogs without choices; the wait is always 3 seconds, not m_waitTime.
+	/// Auto-advance for dialogs without choices, after the line's m_waitTime.
 	/// </summary>
-	IEnumerator WaitChange(){
-		yield return new WaitForSeconds(3);
+	IEnumerator WaitChange(float waitTime){
+		yield return new WaitForSeconds(waitTime);
 		// An ID beyond the dialog array ends the conversation: 999 adds progression for this
 		// person, 1000 sets off the bomb, any other such value just closes.
 		if(m_myPersons[m_currentPerson].m_myDialogs[m_currentDialog].m_choisesToID[0] > m_myPersons[m_currentPerson].m_myDialogs.Length){

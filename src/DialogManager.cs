@@ -272,9 +272,9 @@ public class DialogManager : MonoBehaviour
 
             foreach (var response in responses)
             {
-                // A response leading to 10 closes the window and stops the scan, and s_option is
-                // cleared so no reply stays selected.
-                if (response.goToStage == 10)
+                // The pressed option's response leading to 10 closes the window and stops the scan,
+                // and s_option is cleared so no reply stays selected.
+                if (response.id == id && response.goToStage == 10)
                 {
                     s_currentDialog.EndDialog();
                     s_option = null;
@@ -283,7 +283,7 @@ public class DialogManager : MonoBehaviour
 
                 if (response.id == id)
                 {
-                    for (int i = 0; response.responseMessages.Length < 0; i++)
+                    for (int i = 0; i < response.responseMessages.Length; i++)
                     {
                         s_npcResponse.text = response.responseMessages[i];
                         s_manager.SlowNpcText();
