@@ -30,7 +30,7 @@ public static class Scenes {
 		camera.AddComponent<ImageEffects>();
 		CameraController cameraController = camera.AddComponent<CameraController>();
 		Room room = new Room();
-		room.m_positions = new[] { new Vector3(3, 2, 0), new Vector3(3, 2, 30), new Vector3(3, 2, 60) };
+		room.m_positions = new[] { new Vector3(3, 2, 0), new Vector3(3, 2, 30), new Vector3(3, 4, 60) };
 		room.m_rotations = new[] { new Vector3(0, 270, 0), new Vector3(0, 270, 0), new Vector3(0, 270, 0) };
 		room.m_areas = new[] { new Vector2(0, 30), new Vector2(30, 60) };
 		cameraController.m_rooms.Add(room);
