@@ -22,15 +22,12 @@ public static class Program {
 			string rest = words.Length > 1 ? words[1] : string.Empty;
 			switch(words[0]){
 			case "hold":
-				string[] keyTime = rest.Split(' ');
-				Host.Hold(Enum.Parse<KeyCode>(keyTime[0]));
-				Host.Run(float.Parse(keyTime[1]));
-				Host.Release(Enum.Parse<KeyCode>(keyTime[0]));
-				break;
 			case "press":
-				Host.Hold(Enum.Parse<KeyCode>(rest));
-				Host.Frame();
-				Host.Release(Enum.Parse<KeyCode>(rest));
+				string[] keyTime = rest.Split(' ');
+				KeyCode key = Enum.Parse<KeyCode>(keyTime[0]);
+				Host.Hold(key);
+				Host.Run(words[0] == "press" ? Time.deltaTime : float.Parse(keyTime[1]));
+				Host.Release(key);
 				break;
 			case "wait":
 				Host.Run(float.Parse(rest));

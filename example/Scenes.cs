@@ -91,9 +91,11 @@ public static class Scenes {
 		Set(dialogs, "m_myButtons", choices, "m_myButtonTexts", choiceTexts, "m_dialog", Label("Dialog", string.Empty, false), "m_dialogName", Label("DialogName", string.Empty, false), "m_bg", Make("DialogBG", default, null, false), "m_player", playerController, "m_myPersons", persons.ToArray(), "m_gc", gameController);
 
 		Set(Make("Door", new Vector3(0, 0, 5)).AddComponent<DoorController>(), "m_player", player);
-		Make("metro_1", new Vector3(0, 0, 25)).AddComponent<Collider>().isTrigger = true;
-		Make("metro_2", new Vector3(0, 0, 45)).AddComponent<Collider>().isTrigger = true;
-		Host.Get("metro_1").GetComponent<Collider>().size = Host.Get("metro_2").GetComponent<Collider>().size = new Vector3(4, 4, 10);
+		for(int van = 1; van <= 2; van++){
+			Collider carriage = Make("metro_" + van, new Vector3(0, 0, 5 + 20 * van)).AddComponent<Collider>();
+			carriage.isTrigger = true;
+			carriage.size = new Vector3(4, 4, 10);
+		}
 		Make("Suspect", new Vector3(0, -1, 45)).AddComponent<AiController>();
 		GameObject track = Make("Track");
 		track.AddComponent<Renderer>();

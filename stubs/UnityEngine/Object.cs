@@ -62,7 +62,7 @@ namespace UnityEngine {
 
 		public static T[] FindObjectsOfType<T>() where T : Object {
 			List<T> found = new List<T>();
-			foreach(Object obj in Host.s_objects.ToArray()){
+			foreach(Object obj in Host.s_objects){
 				GameObject gameObject = obj as GameObject;
 				if(obj is T && (gameObject == null || gameObject.activeInHierarchy)){
 					found.Add((T)obj);
