@@ -86,7 +86,7 @@ public class CameraController : MonoBehaviour {
 		
 		// Eased approach: each frame moves a fraction speed*deltaTime*multiplier of the remaining
 		// gap; the fraction is clamped at 1.
-		m_myTransform.position = Vector3.Slerp(m_myTransform.position, moveTowards, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime *m_cameraSpeedMultiplayer);
+		m_myTransform.position = Vector3.Lerp(m_myTransform.position, moveTowards, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime *m_cameraSpeedMultiplayer);
 		m_myTransform.rotation = Quaternion.Slerp(m_myTransform.rotation, myRot, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime * m_cameraSpeedMultiplayer);
     }
 

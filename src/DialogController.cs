@@ -77,7 +77,7 @@ public class DialogController : MonoBehaviour {
 		yield return new WaitForSeconds(waitTime);
 		// An ID beyond the dialog array ends the conversation: 999 adds progression for this
 		// person, 1000 sets off the bomb, any other such value just closes.
-		if(m_myPersons[m_currentPerson].m_myDialogs[m_currentDialog].m_choisesToID[0] > m_myPersons[m_currentPerson].m_myDialogs.Length){
+		if(m_myPersons[m_currentPerson].m_myDialogs[m_currentDialog].m_choisesToID[0] >= m_myPersons[m_currentPerson].m_myDialogs.Length){
 			if(m_myPersons[m_currentPerson].m_myDialogs[m_currentDialog].m_choisesToID[0] == 999){
 				m_gc.IncreaseDialogProgression(m_myPersons[m_currentPerson].m_progressionNumber);
 			}

@@ -132,19 +132,23 @@ public class GameController : MonoBehaviour {
 	}
 
 	private void Timer(){
-		// When the seconds run out a minute is borrowed; going below zero minutes ends the timer.
+		// When the seconds run out a minute is borrowed; going below zero minutes ends the timer,
+		// which then stays at 00:00.00.
 		if(m_timerSeconds <= 0){
 			m_timerMinutes--;
 			m_timerSeconds = 60;
             
 			if(m_timerMinutes < 0){
 				m_timerMinutes = 0;
+				m_timerSeconds = 0;
 				timerTimeEnd = true;
 				
 			}
 		}
 			
-		m_timerSeconds -= Time.deltaTime;
+		if(!timerTimeEnd){
+			m_timerSeconds -= Time.deltaTime;
+		}
 
 		// Example: 2 minutes and 5.5 seconds show as 02:05.50.
 		m_timerTime = m_timerMinutes.ToString("00") + ":" + m_timerSeconds.ToString("00.00");

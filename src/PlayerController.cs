@@ -43,11 +43,11 @@ public class PlayerController : MonoBehaviour {
 	        } else {
 	        	m_anim.SetBool("Moving", false);
 	        }
-			if( Input.GetKeyDown( KeyCode.S) )
+			if( Input.GetKey( KeyCode.S) )
 			{	
 				player.eulerAngles = new Vector3(0, 180, 0);
 			}
-			if( Input.GetKeyDown( KeyCode.W ) )
+			if( Input.GetKey( KeyCode.W ) )
 			{
 				player.eulerAngles = new Vector3(0, 0, 0);
 			}

@@ -18,13 +18,6 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key){
 			return Host.s_held.Contains(key);
 		}
-
-		/// <summary>
-		/// True only in the first frame that the key is held.
-		/// </summary>
-		public static bool GetKeyDown(KeyCode key){
-			return Host.s_down.Contains(key);
-		}
 	}
 
 	public static class Debug {

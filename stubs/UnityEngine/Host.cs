@@ -18,7 +18,7 @@ namespace UnityEngine {
 
 		internal static List<Object> s_objects = new List<Object>();
 		internal static List<GameObject> s_dead = new List<GameObject>();
-		internal static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 		internal static string s_nextLevel;
 		private static List<Routine> s_routines = new List<Routine>();
 		private static HashSet<Tuple<Collider, Collider>> s_touching = new HashSet<Tuple<Collider, Collider>>();
@@ -56,9 +56,7 @@ namespace UnityEngine {
 		}
 
 		public static void Hold(KeyCode key){
-			if(s_held.Add(key)){
-				s_down.Add(key);
-			}
+			s_held.Add(key);
 		}
 
 		public static void Release(KeyCode key){
@@ -121,7 +119,6 @@ namespace UnityEngine {
 					Resume(routine);
 				}
 			}
-			s_down.Clear();
 			foreach(GameObject dead in s_dead.SelectMany(g => g.Hierarchy()).ToArray()){
 				dead.m_destroyed = true;
 				s_objects.Remove(dead);

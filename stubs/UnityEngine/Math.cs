@@ -48,17 +48,10 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Turns a toward b by the angle between them and blends their lengths; t is clamped to [0, 1].
+		/// The point t of the way from a to b; t is clamped to [0, 1].
 		/// </summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t){
-			t = Math.Clamp(t, 0, 1);
-			float lengthA = Distance(a, zero), lengthB = Distance(b, zero);
-			double angle = lengthA * lengthB == 0 ? 0 : Math.Acos(Math.Clamp((a.x * b.x + a.y * b.y + a.z * b.z) / lengthA / lengthB, -1, 1));
-			if(Math.Sin(angle) < 1e-4){
-				return a + (b - a) * t;
-			}
-			Vector3 direction = (a / lengthA * (float)Math.Sin((1 - t) * angle) + b / lengthB * (float)Math.Sin(t * angle)) / (float)Math.Sin(angle);
-			return direction * (lengthA + (lengthB - lengthA) * t);
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t){
+			return a + (b - a) * Math.Clamp(t, 0, 1);
 		}
 
 		public override string ToString(){
