@@ -13,7 +13,7 @@ public class CameraController : MonoBehaviour {
 	public bool m_doMovement = true;
 	[SerializeField]
 	private GameObject[] m_gameUI;
-    private float m_cameraSpeedMultiplayer = 1;
+    private float m_cameraSpeedMultiplier = 1;
 
 	void Start () { 
         m_myTransform = transform;
@@ -42,7 +42,7 @@ public class CameraController : MonoBehaviour {
     /// </summary>
     public void ReplaySpeed()
     {
-        m_cameraSpeedMultiplayer = 10;
+        m_cameraSpeedMultiplier = 10;
         gameObject.SendMessage("DoImage", 5);
         gameObject.SendMessage("DoBlur", 5);
     }
@@ -86,8 +86,8 @@ public class CameraController : MonoBehaviour {
 		
 		// Eased approach: each frame moves a fraction speed*deltaTime*multiplier of the remaining
 		// gap; the fraction is clamped at 1.
-		m_myTransform.position = Vector3.Lerp(m_myTransform.position, moveTowards, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime *m_cameraSpeedMultiplayer);
-		m_myTransform.rotation = Quaternion.Slerp(m_myTransform.rotation, myRot, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime * m_cameraSpeedMultiplayer);
+		m_myTransform.position = Vector3.Lerp(m_myTransform.position, moveTowards, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime *m_cameraSpeedMultiplier);
+		m_myTransform.rotation = Quaternion.Slerp(m_myTransform.rotation, myRot, m_rooms[m_currentRoom].m_cameraSpeed * Time.deltaTime * m_cameraSpeedMultiplier);
     }
 
 	/// <summary>
