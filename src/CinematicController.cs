@@ -32,8 +32,8 @@ public class CinematicController : MonoBehaviour {
 	
 	}
 
-	public void PlayCinematic(string m_index){
-		StartCoroutine("DoCinematic", m_index);
+	public void PlayCinematic(string m_cinematic){
+		StartCoroutine("DoCinematic", m_cinematic);
 	}
 
 	/// <summary>
