@@ -46,11 +46,11 @@ public class DialogManager : MonoBehaviour
         Debug.Log("Pressed button " + id);
 
         // Only the first stage with the current id handles the press.
-        foreach (var line in s_currentDialog.stages)
+        foreach (var stage in s_currentDialog.stages)
         {
-            if (line.stageId == s_currentDialog.currentStage)
+            if (stage.stageId == s_currentDialog.currentStage)
             {
-                line.SendMessage(id);
+                stage.SendMessage(id);
                 break;
             }
         }
@@ -117,9 +117,9 @@ public class DialogManager : MonoBehaviour
 
     IEnumerator PlayNpcText()
     {
-        foreach (var dialog in s_currentDialog.stages)
+        foreach (var stage in s_currentDialog.stages)
         {
-            if (dialog.stageId == s_currentDialog.currentStage)
+            if (stage.stageId == s_currentDialog.currentStage)
             {
                 foreach (var area in s_playerOptions)
                 {
@@ -146,11 +146,11 @@ public class DialogManager : MonoBehaviour
         }
 
         // Only the slots whose id matches an option of the current stage come back.
-        foreach (var dialog in s_currentDialog.stages)
+        foreach (var stage in s_currentDialog.stages)
         {
-            if (dialog.stageId == s_currentDialog.currentStage)
+            if (stage.stageId == s_currentDialog.currentStage)
             {
-                foreach (var option in dialog.playerOptions)
+                foreach (var option in stage.playerOptions)
                 {
                     foreach (var area in s_playerOptions)
                     {
