@@ -8,10 +8,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/jobs.md, each through the example's scenes as a player drives them, and
-/// the rules that the jobs rest on.
+/// One test for each thing the game does, each through the example's scenes as a player drives them,
+/// and the rules that these rest on.
 /// </summary>
-public class JobTests {
+public class GameTests {
 	private StringWriter m_log = new StringWriter();
 
 	private void Load(string scene){
